@@ -21,7 +21,7 @@ public class MainScreen : Screen
     public GameObject CloseMiniGameButton;
 
     public void ShowNewBook() {
-
+        NewBookPanel.Instance.Show(BookController.Instance.Books.IndexOf(BookController.Instance.currentBook));
     }
 
     public override void Hide() {

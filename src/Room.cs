@@ -178,9 +178,8 @@ public class Room : MonoBehaviour
         if (!gameObject.activeSelf) return;
         GameValues.Playing = false;
         PlayerPrefs.SetInt(RoomName + " Breeding", 0);
-        // Hours is only the hours part of the elapsed span, not the total, so it is always below
-        // 24 and the 23 test depends on that component alone.
-        if ((DateTime.Now - TimeEnd).Hours < 23)
+        // More than 23 hours after the end, the litter is sure to bring a new cat.
+        if ((DateTime.Now - TimeEnd).TotalHours < 23)
         {
             _reward = CatController.Instance.AddCouple(CurrentCats[0], CurrentCats[1]);
         }

@@ -145,7 +145,7 @@ public class RoomsPanel : MonoBehaviour {
             }
         }
 
-        _selection[RoomController.Instance.CurrentRoomIndex].enabled = false;
+        _selection[RoomController.Instance.CurrentRoomIndex].enabled = true;
     }
 
     public void SetButtonVisible(bool visible)

@@ -38,6 +38,7 @@ public class ShopScreen : Screen
         ScreenController.Instance.topBar.HideShop();
         CardsController.SetCardValues();
         ExclamationImage.gameObject.SetActive(false);
+        PlayerPrefs.SetInt("Tutorial Shop Done", 1);
 
        
     }

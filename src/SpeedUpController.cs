@@ -111,7 +111,7 @@ public class SpeedUpController : MonoBehaviour
         {
             return string.Empty;
         }
-        // Minutes ignores whole hours, so 1 h 05 min left shows "05:00".
-        return string.Format("{0:00}:{1:00}", timeLeft.Minutes, timeLeft.Seconds);
+        // Whole hours are folded into the minutes, so 1 h 05 min left shows "65:00".
+        return string.Format("{0:00}:{1:00}", (int)timeLeft.TotalMinutes, timeLeft.Seconds);
     }
 }
