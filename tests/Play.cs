@@ -115,6 +115,15 @@ public static class Play
 
     public static T Get<T>(string path) where T : Component => Commands.Find(path).GetComponent<T>();
 
+    // Also finds an inactive object.
+    public static T Any<T>(string path) where T : Component
+    {
+        var names = path.Split('/');
+        var found = Scene.Roots.Find(root => root.name == names[0]).transform;
+        foreach (var name in names.Skip(1)) found = found.Cast<Transform>().First(child => child.gameObject.name == name);
+        return found.GetComponent<T>();
+    }
+
     private static Dictionary<FieldInfo, object> _initialStatics;
 
     // The game's statics go back to what a new process starts with; a collection starts empty again.
