@@ -9,12 +9,13 @@ namespace Assets.Scripts
     /// </summary>
     public class BubbleGameScreen : Screen
     {
+        private const float RoundTime = 15f;
+        private const int SecondsPerBubble = 20;
+        private const float Speed = 400f;
+        private const float Bottom = -1000f;
+        private const float Top = 1000f;
+
         public Button[] Bubbles;
-        public float RoundTime = 15f;
-        public int SecondsPerBubble = 20;
-        public float Speed = 400f;
-        public float Bottom = -1000f;
-        public float Top = 1000f;
 
         public int _time;
 

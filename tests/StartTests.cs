@@ -79,6 +79,7 @@ public class StartTests
         Assert.Equal(money, GameValues.Money);
         Assert.Equal(diamonds, GameValues.Diamonds);
         Assert.Equal("2", BookController.Instance.currentBook._bookName);
+        Assert.True(PlayerPrefs.HasKey("Bought Book 2"));
         Assert.Equal(3, BookController.Instance.currentBook.Cats.Count(c => c.Opened));
         Assert.True(room.IsBreeding);
         Assert.Equal(end, room.TimeEnd);
