@@ -234,13 +234,7 @@ namespace UnityEngine
             if (Values.Remove(key)) Save();
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
-        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+        private static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
 
         private static void Set(string key, object value)
         {

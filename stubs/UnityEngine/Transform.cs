@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public int childCount => _children.Count;
 
-        public void SetParent(Transform parent) => SetParent(parent, true);
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             bool was = gameObject.activeInHierarchy;
