@@ -47,6 +47,8 @@ public class BreedingController : MonoBehaviour
     {
         foreach (var room in RoomController.Instance.Rooms)
         {
+            // A comic holds room 0 as its last page, so nothing completes while one is up.
+            if (ScreenController.Instance.comicScreen.gameObject.activeSelf) return;
             if (room.IsBreeding && DateTime.Now.CompareTo(room.TimeEnd) > 0)
             {
                 room.CompleteBreeding();

@@ -126,7 +126,7 @@ public class RoomsPanel : MonoBehaviour {
             if (i > 0 && _locks[i].gameObject.activeSelf)
                 continue;
 
-            if (room.IsBreeding)
+            if (room.IsBreeding || room.IsWaiting)
             {
                 string tmp = room.TimerObject.GetTimeString();
                 // An empty timer string is read as breeding finished.

@@ -167,9 +167,26 @@ public class BreedTests
         Assert.Matches("^6[45]:[0-9]{2}$", room.TimerObject.GetTimeString());
 
         room.TimeEnd = DateTime.Now;
-        Play.Run("wait 0.5");
+        Play.SkipComic();
         Assert.True(room.GR_Button.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("Room 0 Breeding"));
+    }
+
+    [Fact]
+    public void ABreedingThatEndedWhileClosedWaitsForTheOpeningComic()
+    {
+        Play.Start();
+        Play.SkipComic();
+        Play.Breed();
+        PlayerPrefs.SetString("Room 0 TimeEnd", DateTime.Now.AddHours(-1).ToBinary().ToString());
+
+        Play.Start(keep: true);
+        Play.Run("wait 0.5");
+        Assert.True(RoomController.Instance.Rooms[0].IsBreeding);
+        Play.SkipComic();
+        Assert.True(ScreenController.Instance.comicScreen.gameObject.activeSelf);
+        Assert.True(Play.OpenReward().FinalRewardPanel.gameObject.activeSelf);
+        Assert.Equal(3, BookController.Instance.currentBook.CatsOpened);
     }
 
     [Fact]
@@ -186,7 +203,7 @@ public class BreedTests
         PlayerPrefs.SetString("Room 0 TimeEnd", DateTime.Now.AddHours(-25).ToBinary().ToString());
 
         Play.Start(keep: true);
-        Play.Run("wait 0.5");
+        Play.SkipComic();
         Assert.True(BookController.Instance.currentBook.Cats[6].Opened);
     }
 }

@@ -116,9 +116,8 @@ public class ShopTests
         Assert.True(Play.Get<Image>("Canvas/RoomsMenu/Panel/Room2/Selection").enabled);
         Assert.False(Play.Get<Image>("Canvas/RoomsMenu/Panel/Room0/Selection").enabled);
 
-        // Until the breeding is completed, which the same frame does.
         RoomController.Instance.Rooms[0].TimeEnd = DateTime.Now;
-        ScreenController.Instance.roomPanel.Update();
+        Play.Run("wait 0.5");
         Assert.Contains("Canvas/RoomsMenu/Panel/Room0/State: DONE", Play.Shown());
     }
 
