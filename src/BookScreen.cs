@@ -72,6 +72,7 @@ public class BookScreen : Screen
         BookController.Instance.currentBook = BookController.Instance.Books[BookRoulette.CurrentCharacter];
         // Any stored value marks the book as owned, because ChooseBook checks only HasKey.
         PlayerPrefs.SetInt("Bought Book " + BookController.Instance.Books[BookRoulette.CurrentCharacter]._bookName, 1);
+        PlayerPrefs.SetInt("Current Book", BookRoulette.CurrentCharacter);
         ScreenController.Instance.Back();
         OpenBook(BookRoulette.CurrentCharacter);
     }
@@ -92,9 +93,9 @@ public class BookScreen : Screen
 
         //Если куплено (либо была куплена)
         if (PlayerPrefs.HasKey("Bought Book " + currentBook._bookName)) {
-            // The shelf and the current book change only while "Breeding" is 0; the book panel is
+            // The shelf and the current book change only while no room breeds; the book panel is
             // shown in either case.
-            if (PlayerPrefs.GetInt("Breeding",0) == 0) {
+            if (!Array.Exists(RoomController.Instance.Rooms, room => PlayerPrefs.GetInt(room.RoomName + " Breeding") == 1)) {
                 CatController.Instance.currentBook = currentBook;
                 RoomController.Instance.CurrentRoom.LocalShelf.SetPosition(Vector2.zero);
                 PlayerPrefs.SetInt("Current Book", book);
@@ -141,8 +142,6 @@ public class BookScreen : Screen
                     //Если была кнопка для информации - убираем
                     Button currentButton = currentContainer.GetComponent<Button>();
                     if (currentButton != null) {
-                        // Listeners are cleared on locked slots only; on opened slots AddListener
-                        // runs on every ChooseBook and the handlers stack.
                         currentContainer.GetComponent<Button>().onClick.RemoveAllListeners();
                     }
 
@@ -167,6 +166,8 @@ public class BookScreen : Screen
                     if (currentButton == null) {
                         currentButton = currentContainer.AddComponent<Button>();
                     }
+                    // The slot may hold another book's cat, so its old handler goes first.
+                    currentButton.onClick.RemoveAllListeners();
                     currentButton.onClick.AddListener(() => {
                         // InfoLooked rises on every click while the cat is still new.
                         if (currentBook.Cats[safei].IsNew) currentBook.InfoLooked++;
@@ -190,6 +191,13 @@ public class BookScreen : Screen
                         newBadge.GetComponent<Image>().preserveAspect = true;
 
                         currentBook.Cats[safei].NewBadge = newBadge.gameObject;
+                    } else if (currentContainer.transform.childCount > 1) {
+                        // A badge left by the slot's previous cat goes to this cat if it is new.
+                        if (currentBook.Cats[safei].IsNew) {
+                            currentBook.Cats[safei].NewBadge = currentContainer.transform.GetChild(1).gameObject;
+                        } else {
+                            Destroy(currentContainer.transform.GetChild(1).gameObject);
+                        }
                     }
                 }
             }

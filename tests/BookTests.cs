@@ -46,6 +46,33 @@ public class BookTests
         Play.Run("click Canvas/TopBar/Back");
         var shelf = RoomController.Instance.CurrentRoom.LocalShelf.ContainerCats;
         Assert.Equal("Comet", shelf.GetChild(0).GetComponent<ShelfCat>().Cat.Name);
+
+        // While a room breeds, another book's page is shown but the current book stays.
+        Play.Breed();
+        Play.Run("click Canvas/TopBar/Book", "scroll Canvas/BookScreen/Roulette 0", "wait 1");
+        Assert.Contains("Canvas/BookScreen/Book/Cats/Cat0/Name: Tabby", Play.Shown());
+        Assert.Equal("3", BookController.Instance.currentBook._bookName);
+        Assert.Equal(2, PlayerPrefs.GetInt("Current Book"));
+    }
+
+    [Fact]
+    public void ATapActsOnTheCatShownAndTheNewBadgeFollowsIt()
+    {
+        Play.Start();
+        Play.SkipComic();
+        Play.Run("click Canvas/Cheats/AddDiamonds", "click Canvas/TopBar/Book", "scroll Canvas/BookScreen/Roulette 0.5",
+            "click Canvas/BookScreen/Buy/Button", "click Canvas/TopBar/Book", "wait 1");
+        var slot = ScreenController.Instance.bookScreen.CatsContainer.transform.GetChild(0);
+        var badge = slot.GetChild(1).gameObject;
+        Assert.Same(badge, BookController.Instance.Books[1].Cats[0].NewBadge);
+
+        Play.Run("click Canvas/BookScreen/Book/Cats/Cat0", "click Canvas/BookScreen/Info/Close");
+        Assert.True(BookController.Instance.Books[0].Cats[0].IsNew);
+        Assert.Equal((0, 1), (BookController.Instance.Books[0].InfoLooked, BookController.Instance.Books[1].InfoLooked));
+        Play.Run("scroll Canvas/BookScreen/Roulette 0", "wait 1");
+        Assert.Equal(2, slot.childCount);
+        Play.Run("scroll Canvas/BookScreen/Roulette 0.5", "wait 1");
+        Assert.Equal(1, slot.childCount);
     }
 
     [Fact]

@@ -56,9 +56,7 @@ public class StartTests
         Play.SkipComic();
         Play.Run("click Canvas/Daily/Boxes/Basic", "wait 1.5");
         Play.Run("click Canvas/Cheats/AddDiamonds", "click Canvas/Cheats/AddDiamonds", "click Canvas/Cheats/AddDiamonds");
-        // Book 2 is bought, then chosen, which makes it the saved current book.
-        Play.Run("click Canvas/TopBar/Book", "scroll Canvas/BookScreen/Roulette 0.5", "click Canvas/BookScreen/Buy/Button",
-            "click Canvas/TopBar/Book", "scroll Canvas/BookScreen/Roulette 0", "scroll Canvas/BookScreen/Roulette 0.5", "click Canvas/TopBar/Back");
+        Play.Run("click Canvas/TopBar/Book", "scroll Canvas/BookScreen/Roulette 0.5", "click Canvas/BookScreen/Buy/Button");
         Play.Run("click Canvas/TopBar/Shop", "click Canvas/Shop/Tabs/Baskets", "click Canvas/Shop/Baskets/List/Content/Card1/Price",
             "drag Canvas/Shop/Baskets/List/Content/Card1 Canvas/Shop/Baskets/Slots/Slot0", "click Canvas/Shop/Baskets/Slots/Slot2/Buy",
             "click Canvas/Shop/Tabs/Boosters", "click Canvas/Shop/Boosters/Item0", "click Canvas/Shop/Boosters/Activate/Panel/Yes", "click Canvas/TopBar/Back");
