@@ -117,6 +117,7 @@ public class BoostersController : MonoBehaviour
                 if (room.IsBreeding)
                 {
                     room.TimeEnd = room.TimeEnd.AddSeconds(-(room.TimeEnd - DateTime.Now).TotalSeconds / 5);
+                    PlayerPrefs.SetString(room.RoomName + " TimeEnd", room.TimeEnd.ToBinary().ToString());
                 }
             }
         }
@@ -141,7 +142,7 @@ public class BoostersController : MonoBehaviour
     }
 
     /// <summary>
-    /// The argument is unused; the persisted end time alone decides the boost.
+    /// The persisted end time decides whether a boost runs; the argument is its stored index.
     /// </summary>
     public void LoadBooster(int booster)
     {
@@ -150,6 +151,8 @@ public class BoostersController : MonoBehaviour
         {
             return;
         }
+
+        GameValues.CurrentBooster = booster % 3;
 
         long temp = Convert.ToInt64(endTime);
         EndTime = DateTime.FromBinary(temp);

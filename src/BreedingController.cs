@@ -45,6 +45,8 @@ public class BreedingController : MonoBehaviour
 
     public void Update()
     {
+        // The booster page is mostly closed, so the end of a boost is checked here too.
+        ScreenController.Instance.shop.BoosterPage.Update();
         foreach (var room in RoomController.Instance.Rooms)
         {
             // A comic holds room 0 as its last page, so nothing completes while one is up.

@@ -18,6 +18,8 @@ public class ShopScreen : Screen
         {
             return;
         }
+        // Basket 5 extends a running boost, so the boost is loaded first.
+        BoosterPage.LoadBooster(PlayerPrefs.GetInt("Boost Type", 0));
         Room[] rooms = RoomController.Instance.Rooms;
         for (int i = 0; i < rooms.Length; ++i)
         {
@@ -25,7 +27,6 @@ public class ShopScreen : Screen
             SlotsGrid.Slots[i].SetCard(b);
             RoomsBasketsPanel.UpdateState();
         }
-        BoosterPage.LoadBooster(PlayerPrefs.GetInt("Boost Type", 0));
         SetPage(1);
         _initialized = true;
         InAppPage.Init();

@@ -112,6 +112,7 @@ public class SlotController : MonoBehaviour
 	public void ShowHighlights()
 	{
 		HasActiveCard = true;
+		ActiveSlot = null;
 		for (int i = 0; i < Slots.Length; ++i)
 		{
 			if (Slots[i].Bought)

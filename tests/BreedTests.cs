@@ -132,6 +132,7 @@ public class BreedTests
         var room = RoomController.Instance.Rooms[0];
         room.CurrentBasket = basket;
         BoostersController.IsBoosting = essenceBooster;
+        BoostersController.EndTime = DateTime.Now.AddHours(1);
         GameValues.CurrentBooster = 2;
         var cat = BookController.Instance.currentBook.Cats[0];
         var reward = ScreenController.Instance.rewardScreen;

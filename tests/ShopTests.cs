@@ -36,9 +36,11 @@ public class ShopTests
         Assert.Contains("Canvas/Rooms/Room0/Booster/Time: Booster 59:59", Play.Shown());
 
         BoostersController.EndTime = DateTime.Now;
-        Play.Run("click Canvas/TopBar/Shop", "wait 0.1");
+        Play.Run("wait 0.1");
         Assert.False(BoostersController.IsBoosting);
         Assert.Equal("", PlayerPrefs.GetString("Boost End"));
+        Assert.False(RoomController.Instance.Rooms[0].BoosterRegion.activeSelf);
+        Play.Run("click Canvas/Cheats/AddDiamonds", "click Canvas/TopBar/Shop", "click Canvas/Shop/Tabs/Boosters");
         Assert.All(Enabled(), Assert.True);
     }
 
@@ -71,6 +73,9 @@ public class ShopTests
         Play.Run("click Canvas/Shop/Tabs/Boosters", "click Canvas/Shop/Boosters/Item1", "click Canvas/Shop/Boosters/Activate/Panel/Yes");
         Assert.InRange((room.TimeEnd - DateTime.Now).TotalSeconds, (end - DateTime.Now).TotalSeconds * 0.8 - 1, (end - DateTime.Now).TotalSeconds * 0.8 + 1);
         Assert.Equal(2880, BreedingController.Instance.GetBreedTime());
+        end = room.TimeEnd;
+        Play.Start(keep: true);
+        Assert.Equal(end, RoomController.Instance.Rooms[0].TimeEnd);
     }
 
     [Fact]
@@ -90,6 +95,8 @@ public class ShopTests
         Assert.Equal(2, room.CurrentBasket);
         Assert.Equal("basket3", room.Basket.sprite.name);
         Assert.Equal(2, PlayerPrefs.GetInt("Basket in room 0"));
+        Play.Run("drag Canvas/Shop/Baskets/List/Content/Card0 Canvas/Shop/Baskets/Slots");
+        Assert.Equal(2, room.CurrentBasket);
 
         Play.Run("click Canvas/TopBar/Back");
         Play.Breed();

@@ -55,14 +55,14 @@ public class StartTests
         Play.Start();
         Play.SkipComic();
         Play.Run("click Canvas/Daily/Boxes/Basic", "wait 1.5");
-        Play.Run("click Canvas/Cheats/AddDiamonds", "click Canvas/Cheats/AddDiamonds", "click Canvas/Cheats/AddDiamonds");
+        Play.Run("click Canvas/Cheats/AddDiamonds", "click Canvas/Cheats/AddDiamonds", "click Canvas/Cheats/AddDiamonds", "click Canvas/Cheats/AddDiamonds");
         Play.Run("click Canvas/TopBar/Book", "scroll Canvas/BookScreen/Roulette 0.5", "click Canvas/BookScreen/Buy/Button");
-        Play.Run("click Canvas/TopBar/Shop", "click Canvas/Shop/Tabs/Baskets", "click Canvas/Shop/Baskets/List/Content/Card1/Price",
-            "drag Canvas/Shop/Baskets/List/Content/Card1 Canvas/Shop/Baskets/Slots/Slot0", "click Canvas/Shop/Baskets/Slots/Slot2/Buy",
-            "click Canvas/Shop/Tabs/Boosters", "click Canvas/Shop/Boosters/Item0", "click Canvas/Shop/Boosters/Activate/Panel/Yes", "click Canvas/TopBar/Back");
+        Play.Run("click Canvas/TopBar/Shop", "click Canvas/Shop/Tabs/Baskets", "click Canvas/Shop/Baskets/List/Content/Card5/Price",
+            "drag Canvas/Shop/Baskets/List/Content/Card5 Canvas/Shop/Baskets/Slots/Slot0", "click Canvas/Shop/Baskets/Slots/Slot2/Buy",
+            "click Canvas/Shop/Tabs/Boosters", "click Canvas/Shop/Boosters/Item2", "click Canvas/Shop/Boosters/Activate/Panel/Yes", "click Canvas/TopBar/Back");
         Play.Run("click Canvas/TopBar/Settings", "click Canvas/Settings/Language", "click Canvas/Settings/Sound", "click Canvas/TopBar/Back");
         Assert.Equal(100, GameValues.Money);
-        Assert.Equal(8, GameValues.Diamonds);
+        Assert.Equal(18, GameValues.Diamonds);
         Play.Breed();
         Play.OpenReward();
         Play.Run("click Canvas/Reward/Final/Get", "wait 1");
@@ -81,9 +81,10 @@ public class StartTests
         Assert.Equal(3, BookController.Instance.currentBook.Cats.Count(c => c.Opened));
         Assert.True(room.IsBreeding);
         Assert.Equal(end, room.TimeEnd);
-        Assert.Equal(1, room.CurrentBasket);
+        Assert.Equal(5, room.CurrentBasket);
         Assert.True(PlayerPrefs.HasKey("Slot Bought 2"));
         Assert.True(BoostersController.IsBoosting);
+        Assert.Equal(2, GameValues.CurrentBooster);
         Assert.True(LocalManager.Ru);
         Assert.Equal(0, SoundPlayer.Instance.GetComponent<AudioSource>().volume);
     }
