@@ -27,14 +27,15 @@ public static class Scene
         var camera = Root("Camera");
         camera.AddComponent<Camera>();
 
-        // ScreenController is made first, so its Start, which loads the books and rooms, runs first.
+        // LocalManager's Start applies English, so it runs before ScreenController's, which applies the
+        // saved language after loading the books and rooms.
         var game = Root("Game");
+        var local = game.AddComponent<LocalManager>();
         var screens = game.AddComponent<ScreenController>();
         var books = game.AddComponent<BookController>();
         game.AddComponent<CatController>();
         var rooms = game.AddComponent<RoomController>();
         var breeding = game.AddComponent<BreedingController>();
-        var local = game.AddComponent<LocalManager>();
         game.AddComponent<UAWrap>();
         BuildSound(game.transform);
 
@@ -331,6 +332,8 @@ public static class Scene
             tab.ImageEnglishInactive = Sprite("tab" + i + "_en_off");
             tab.ImageRussianInactive = Sprite("tab" + i + "_ru_off");
             tab.gameObject.AddComponent<Button>().onClick.AddListener(() => shop.SetPage(page));
+            // Set as the scene sets it, which registers the tab, so the start's language reaches it.
+            tab.Active = true;
         }
 
         shop.BoosterPage = BuildBoosters(t);

@@ -89,6 +89,7 @@ namespace Assets.Scripts
         public override void Hide()
         {
             gameObject.SetActive(false);
+            ScreenController.Instance.choiceScreen.ConnectGameTip.SetActive(false);
             ScreenController.Instance.mainScreen.HideMiniGame();
         }
     }

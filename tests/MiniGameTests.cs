@@ -70,6 +70,7 @@ public class MiniGameTests
         Assert.All(connect.Tiles, tile => Assert.True(tile.interactable));
         var cut = Cut(room, pairs.SelectMany(p => p).Append("wait 10").ToArray());
         Assert.Equal(1220, cut);
+        Assert.False(ScreenController.Instance.choiceScreen.ConnectGameTip.activeSelf);
     }
 
     [Fact]

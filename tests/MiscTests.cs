@@ -9,7 +9,7 @@ public class MiscTests
     public void TheLanguageButtonSwitchesEveryLocalizedPartAndIsRemembered()
     {
         Play.Start();
-        Play.Run("click Canvas/TopBar/Shop", "click Canvas/TopBar/Back", "click Canvas/TopBar/Settings", "click Canvas/Settings/Language");
+        Play.Run("click Canvas/TopBar/Settings", "click Canvas/Settings/Language");
         Assert.Contains("Canvas/Settings/Language/Label: Язык: русский", Play.Shown());
         Assert.Contains("Canvas/NewBook/Open/Label: Открыть книгу", Play.Shown());
         Assert.Equal("settings_title_ru", Play.Get<Image>("Canvas/Settings/Title").sprite.name);
@@ -19,6 +19,8 @@ public class MiscTests
         Play.Start(keep: true);
         Assert.True(LocalManager.Ru);
         Assert.Contains("Canvas/Daily/Title: Ежедневная награда: выбери коробку", Play.Shown());
+        Assert.Equal("sound_on_ru", Play.Any<Image>("Canvas/Settings/Sound").sprite.name);
+        Assert.Equal("tab0_ru", Play.Any<Image>("Canvas/Shop/Tabs/Boosters").sprite.name);
         Play.Run("click Canvas/TopBar/Settings", "click Canvas/Settings/Language");
         Assert.Contains("Canvas/Settings/Language/Label: Language: English", Play.Shown());
         Assert.Equal(0, PlayerPrefs.GetInt("Russian"));
