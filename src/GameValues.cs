@@ -1,6 +1,8 @@
+using UnityEngine;
+
 /// <summary>
 /// Values shared by every screen. Money and Diamonds refresh the top bar, which shows and saves them,
-/// whenever they are set.
+/// whenever they are set. BoosterBoosted is saved like the boost end time it guards.
 /// </summary>
 public static class GameValues
 {
@@ -8,10 +10,15 @@ public static class GameValues
     private static int _diamonds;
 
     public static int CurrentBooster;
-    public static bool BoosterBoosted;
     public static bool Playing;
     public static bool NoAds;
     public static int MG_PlayTimes;
+
+    public static bool BoosterBoosted
+    {
+        get { return PlayerPrefs.GetInt("Booster Boosted") == 1; }
+        set { PlayerPrefs.SetInt("Booster Boosted", value ? 1 : 0); }
+    }
 
     public static int Money
     {

@@ -70,6 +70,7 @@ public class StartTests
         int money = GameValues.Money;
         int diamonds = GameValues.Diamonds;
         var end = room.TimeEnd;
+        var boostEnd = BoostersController.EndTime;
 
         Play.Start(keep: true);
 
@@ -84,6 +85,7 @@ public class StartTests
         Assert.Equal(5, room.CurrentBasket);
         Assert.True(PlayerPrefs.HasKey("Slot Bought 2"));
         Assert.True(BoostersController.IsBoosting);
+        Assert.Equal(boostEnd, BoostersController.EndTime);
         Assert.Equal(2, GameValues.CurrentBooster);
         Assert.True(LocalManager.Ru);
         Assert.Equal(0, SoundPlayer.Instance.GetComponent<AudioSource>().volume);
