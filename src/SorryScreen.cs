@@ -14,6 +14,7 @@ public class SorryScreen : MonoBehaviour
         gameObject.SetActive(true);
 
 
+        Spirit.DOKill();
         Spirit.DOFade(0.7f, 1.3f).SetLoops(-1, LoopType.Yoyo);
     }
 
@@ -37,6 +38,7 @@ public class SorryScreen : MonoBehaviour
 
         if (_essense)
         {
+            _essense = false;
             Essense1.DOKill();
             Essense1.DOMoveY(9, 1.9f);
 

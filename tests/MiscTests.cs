@@ -88,6 +88,10 @@ public class MiscTests
         Play.Run("click Canvas/Sorry/Close", "wait 3");
         Assert.Equal(1000, GameValues.Money);
         Assert.False(screen.gameObject.activeSelf);
+
+        screen.Show();
+        Play.Run("click Canvas/Sorry/Close", "wait 3");
+        Assert.Equal(1000, GameValues.Money);
     }
 
     [Fact]
