@@ -69,9 +69,10 @@ public class MainScreen : Screen
     }
 
     public void CloseMiniGame() {
-        // Both mini-games are force closed; ForceClose returns early on one that is idle.
+        // Every mini-game is force closed; ForceClose returns early on one that is idle.
         ScreenController.Instance.gameScreen.ForceClose();
         ScreenController.Instance.connectGameScreen.ForceClose();
+        ScreenController.Instance.bubbleGameScreen.ForceClose();
         RoomController.Instance.CurrentRoom.CloseMiniGame();
     }
 

@@ -63,9 +63,9 @@ public class SpeedUpController : MonoBehaviour
             _parentRoom.TimeEnd = _parentRoom.TimeEnd.Subtract(new TimeSpan(0, 0, 20));
             _decreaseCounter += 20;
             
-            // Stops only once the removed total exceeds _decreaseBy, so the cut overshoots by up
-            // to 20 seconds; a 1500-second request removes 1520.
-            if (_decreaseCounter > _decreaseBy)
+            // Stops once the removed total reaches _decreaseBy, so a 1500-second request removes
+            // 1500 and a cut overshoots by less than 20 seconds.
+            if (_decreaseCounter >= _decreaseBy)
             {
                 _decreasing = false;
                 // The shortened end time is written back so it survives a restart; until this

@@ -43,7 +43,7 @@ public class MiniGameTests
         Assert.DoesNotContain(cards, c => c.Opened || c.FaceUp);
         var cut = Cut(room, pairs.SelectMany(p => new[] { "click Canvas/MemoryGame/" + p[0].name, "wait 0.5", "click Canvas/MemoryGame/" + p[1].name, "wait 1" })
             .Append("wait 10").ToArray());
-        Assert.Equal(1520, cut);
+        Assert.Equal(1500, cut);
         Assert.Equal("-25<size=30>min</size>", room.TimerObject.transform.GetChild(1).GetComponent<Text>().text);
     }
 
@@ -54,6 +54,14 @@ public class MiniGameTests
         GameValues.Money = 100;
         Assert.Equal(0, Cut(room, "click Canvas/Choice/Card2", "wait 3", "click Canvas/BubbleGame/Bubble0", "click Canvas/Choice/Close", "wait 20"));
         Assert.False(GameValues.Playing);
+        Assert.False(ScreenController.Instance.bubbleGameScreen.gameObject.activeSelf);
+
+        // The main screen's close stops the bubble game too.
+        Play.RealTime(2.2f);
+        Play.Run("click Canvas/Choice/Card2", "wait 3");
+        Assert.True(ScreenController.Instance.bubbleGameScreen.gameObject.activeSelf);
+        ScreenController.Instance.mainScreen.CloseMiniGame();
+        Assert.Equal(0, Cut(room, "wait 20"));
         Assert.False(ScreenController.Instance.bubbleGameScreen.gameObject.activeSelf);
     }
 
@@ -69,7 +77,7 @@ public class MiniGameTests
         Play.Run(pairs[0][0], pairs[1][0]);
         Assert.All(connect.Tiles, tile => Assert.True(tile.interactable));
         var cut = Cut(room, pairs.SelectMany(p => p).Append("wait 10").ToArray());
-        Assert.Equal(1220, cut);
+        Assert.Equal(1200, cut);
         Assert.False(ScreenController.Instance.choiceScreen.ConnectGameTip.activeSelf);
     }
 
@@ -81,14 +89,14 @@ public class MiniGameTests
         var cut = Cut(room, "click Canvas/Choice/Card2", "wait 3", "click Canvas/BubbleGame/Bubble0", "click Canvas/BubbleGame/Bubble1",
             "click Canvas/BubbleGame/Bubble1", "wait 20");
         Assert.Equal(40, ScreenController.Instance.bubbleGameScreen._time);
-        Assert.Equal(660, cut);
+        Assert.Equal(640, cut);
     }
 
     [Theory]
-    [InlineData(0, 0, 1520)]
-    [InlineData(0, 3, 1820)]
-    [InlineData(1, 3, 1460)]
-    [InlineData(2, 3, 720)]
+    [InlineData(0, 0, 1500)]
+    [InlineData(0, 3, 1800)]
+    [InlineData(1, 3, 1440)]
+    [InlineData(2, 3, 700)]
     public void BasketThreeAddsToEveryMiniGamesCut(int game, int basket, int expected)
     {
         Play.Start();
