@@ -24,6 +24,7 @@ public class ShopCard : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDrag
     private Action<ShopCard> _putCallback;
 
     private bool _isBeingDragged;
+    private bool _isScrolling;
 
     private Transform _initialGrid;
     private Vector2 _initialPosition;
@@ -102,7 +103,7 @@ public class ShopCard : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDrag
         {
             // The first drag delta decides: mostly vertical picks the card up, otherwise the drag
             // scrolls the list.
-            if (Mathf.Abs(eventData.delta.x) < Mathf.Abs(eventData.delta.y))
+            if (!_isScrolling && Mathf.Abs(eventData.delta.x) < Mathf.Abs(eventData.delta.y))
             {
                 // Raycasts are disabled while carried so drops reach whatever lies underneath.
                 _image.raycastTarget = false;
@@ -114,6 +115,7 @@ public class ShopCard : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDrag
             }
             else
             {
+                _isScrolling = true;
                 ScrollContent.anchoredPosition += Vector2.right * eventData.delta.x;
             }
         }
@@ -126,6 +128,7 @@ public class ShopCard : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDrag
 
         _image.raycastTarget = true;
         _isBeingDragged = false;
+        _isScrolling = false;
 
         // Restores the card to its home grid and position before the put callback runs.
         _transform.SetParent(_initialGrid, true);

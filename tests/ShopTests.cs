@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
@@ -97,6 +98,14 @@ public class ShopTests
         Assert.Equal(2, PlayerPrefs.GetInt("Basket in room 0"));
         Play.Run("drag Canvas/Shop/Baskets/List/Content/Card0 Canvas/Shop/Baskets/Slots");
         Assert.Equal(2, room.CurrentBasket);
+
+        // A drag that began as a scroll stays one when it turns vertical.
+        var card = ScreenController.Instance.shop.CardsController.Cards[2];
+        var list = card.transform.parent;
+        card.OnDrag(new PointerEventData { delta = new Vector2(30, 0) });
+        card.OnDrag(new PointerEventData { delta = new Vector2(0, 40) });
+        Assert.Same(list, card.transform.parent);
+        card.OnEndDrag(new PointerEventData());
 
         Play.Run("click Canvas/TopBar/Back");
         Play.Breed();
