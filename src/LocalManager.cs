@@ -61,7 +61,7 @@ public class LocalManager : MonoBehaviour
 
         foreach (var item in UIElements)
         {
-            if (item == null) continue;
+            if (item as Object == null) continue;
 
             item.switchLanguage(m_english);
         }
@@ -76,7 +76,7 @@ public class LocalManager : MonoBehaviour
 
         foreach (var item in UIElements)
         {
-            if (item == null) continue;
+            if (item as Object == null) continue;
 
             item.switchLanguage(m_english);
         }

@@ -279,14 +279,13 @@ public class RewardScreen : Screen
     }
 
     /// <summary>
-    /// Counts finished dissolves; the finish button slides in only after the fourth, so a draw with
-    /// fewer than four cats never brings it in.
+    /// Counts finished dissolves; the finish button slides in after the last one, the fourth at most.
     /// </summary>
     private void _countDissolve()
     {
         _catsCount++;
 
-        if (_catsCount == 4)
+        if (_catsCount == Mathf.Min(_rewards.Length, 4))
         {
             // Earlier tweens are killed so they cannot fight the slide-in.
             ButtonFinish.transform.DOKill();

@@ -66,6 +66,8 @@ public class UAWrap : MonoBehaviour
             }
             else
             {
+                if (failedCallback != null)
+                    failedCallback();
                 if (skipCallback != null)
                     skipCallback();                
             }
