@@ -134,9 +134,8 @@ public class BookScreen : Screen
                     currentContainer.transform.GetChild(0).GetComponent<LocalText>().TextEnglish = "Locked";
                     currentContainer.transform.GetChild(0).GetComponent<LocalText>().TextRussian = "Закрыто";
 
-                    // Each visit adds the same LocalText to UIElements again, so the list can hold
-                    // duplicates.
-                    LocalManager.UIElements.Add(currentContainer.transform.GetChild(0).GetComponent<LocalText>());
+                    if (!LocalManager.UIElements.Contains(currentContainer.transform.GetChild(0).GetComponent<LocalText>()))
+                        LocalManager.UIElements.Add(currentContainer.transform.GetChild(0).GetComponent<LocalText>());
                     currentContainer.transform.GetChild(0).GetComponent<LocalText>().switchLanguage(!LocalManager.Ru);
 
                     //Если была кнопка для информации - убираем

@@ -95,7 +95,8 @@ public class Cat
         Name.TextEnglish = _nameEn;
         Name.TextRussian = _nameRu;
         // Registered so later language switches update this label too.
-        LocalManager.UIElements.Add(Name);
+        if (!LocalManager.UIElements.Contains(Name))
+            LocalManager.UIElements.Add(Name);
         Name.switchLanguage(!LocalManager.Ru);
     }
 
