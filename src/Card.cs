@@ -164,16 +164,16 @@ public class Card : MonoBehaviour
 
     void Update() { 
         if (_spining) {
-            float a = 10;
+            float step = 10;
             // Spin adds 10 degrees a frame; the face swaps whenever the angle is within 10 of 90.
-            transform.localRotation = Quaternion.Euler(0, transform.localRotation.eulerAngles.y + a, 0);
+            transform.localRotation = Quaternion.Euler(0, transform.localRotation.eulerAngles.y + step, 0);
             if (Mathf.Abs(transform.localRotation.eulerAngles.y - 90) < 10) {
                 _flip();
             }
 
             if (transform.localScale.x < 1) {
                 // Scale grows by 0.1 a frame until x reaches 1, so it can end slightly above 1.
-                transform.localScale += new Vector3(a/100, a/100);
+                transform.localScale += new Vector3(step/100, step/100);
             }
             if ((transform.position - Position).magnitude > 0.1f) {
                 // Each frame covers 1/50 of the remaining distance, much slower than the dealing
@@ -192,8 +192,8 @@ public class Card : MonoBehaviour
             
             //Переворачивание
             //Угол переворота каждый кадр
-            float r = 10f;
-            transform.localRotation = Quaternion.Euler(0, transform.localRotation.eulerAngles.y + r, 0);
+            float step = 10f;
+            transform.localRotation = Quaternion.Euler(0, transform.localRotation.eulerAngles.y + step, 0);
 
             //На 90 градусах переворачиваем сторону
             if (!_done) {

@@ -22,7 +22,7 @@ public class CardController : Screen
     private int _opened;
 
     //Текущая карта (любая)
-    private int currentCard;
+    private int _cardIndex;
 
     ////Idle - отсутствие активности
     private bool _idle = true;
@@ -38,7 +38,7 @@ public class CardController : Screen
         // component.
         _cards = new Card[transform.childCount];
         _currentCard = null;
-        currentCard = 0;
+        _cardIndex = 0;
         for (int i = 0; i < transform.childCount; i++) {
             _cards[i] = transform.GetChild(i).GetComponent<Card>();
             _cards[i].setController(this);
@@ -108,7 +108,7 @@ public class CardController : Screen
             _currentCard.FlipBack();
             card.FlipBack();
             _currentCard = null;
-            currentCard = 0;
+            _cardIndex = 0;
         }
     }
 
@@ -137,12 +137,12 @@ public class CardController : Screen
         if (givingCards) {
             // Begin returns true once per card, after its move is finished, so cards are dealt one
             // at a time in child order.
-            if (_cards[currentCard].Begin(new Vector3(0, -7))) {
-                if (currentCard < _cards.Length - 1) {
-                    currentCard++;
+            if (_cards[_cardIndex].Begin(new Vector3(0, -7))) {
+                if (_cardIndex < _cards.Length - 1) {
+                    _cardIndex++;
                 } else {
                     givingCards = false;
-                    currentCard = 0;
+                    _cardIndex = 0;
                 }
             }
         }
@@ -150,19 +150,19 @@ public class CardController : Screen
         //Сброс карт на место колоды (прим. см. выше)
         if (collectingCards) {
             // The card held in _currentCard is skipped without being moved.
-            if (_cards[currentCard] == _currentCard) {
-                if (currentCard < _cards.Length) {
-                    currentCard++;
+            if (_cards[_cardIndex] == _currentCard) {
+                if (_cardIndex < _cards.Length) {
+                    _cardIndex++;
                 }
             } else {
-                if (_cards[currentCard].End(new Vector3(0, -7)) && currentCard < _cards.Length) {
-                    currentCard++;
+                if (_cards[_cardIndex].End(new Vector3(0, -7)) && _cardIndex < _cards.Length) {
+                    _cardIndex++;
                 }
             }
 
             // Collection ends as soon as the index reaches the last card, before that card's End
             // finishes.
-            if (currentCard == _cards.Length - 1) {
+            if (_cardIndex == _cards.Length - 1) {
                 _reset();
             }
         }
@@ -179,7 +179,7 @@ public class CardController : Screen
         collectingCards = false;
 
         _opened = 0;
-        currentCard = 0;
+        _cardIndex = 0;
         for (int i = 0; i < _cards.Length; i++) {
             _cards[i].Reset();
         }
@@ -201,7 +201,7 @@ public class CardController : Screen
         collectingCards = false;
 
         _opened = 0;
-        currentCard = 0;
+        _cardIndex = 0;
         for (int i = 0; i < _cards.Length; i++) {
             _cards[i].Reset();
         }

@@ -90,14 +90,14 @@ public class Cat
         }
     }
 
-    public void SetText(LocalText Name)
+    public void SetText(LocalText label)
     {
-        Name.TextEnglish = _nameEn;
-        Name.TextRussian = _nameRu;
+        label.TextEnglish = _nameEn;
+        label.TextRussian = _nameRu;
         // Registered so later language switches update this label too.
-        if (!LocalManager.UIElements.Contains(Name))
-            LocalManager.UIElements.Add(Name);
-        Name.switchLanguage(!LocalManager.Ru);
+        if (!LocalManager.UIElements.Contains(label))
+            LocalManager.UIElements.Add(label);
+        label.switchLanguage(!LocalManager.Ru);
     }
 
     public void SetInfo(GameObject panelInfo)

@@ -188,20 +188,20 @@ public class Comic : MonoBehaviour, IEndDragHandler
         foreach (var page in pages)
         {
 
-            Image pageRT = Instantiate<Image>(_pageExample, _content, false);
-            pageRT.sprite = page;
-            pageRT.GetComponent<RectTransform>().sizeDelta = new Vector2(_viewport.rect.width, _viewport.rect.height);
-            pageRT.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0f);
+            Image pageImage = Instantiate<Image>(_pageExample, _content, false);
+            pageImage.sprite = page;
+            pageImage.GetComponent<RectTransform>().sizeDelta = new Vector2(_viewport.rect.width, _viewport.rect.height);
+            pageImage.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0f);
             // With a bottom-centre pivot, page i is centred in its slot: i = 2 sits at 2.5 widths.
-            pageRT.GetComponent<RectTransform>().anchoredPosition = new Vector2(_viewport.rect.width * (0.5f + i), 0f);
-            pageRT.transform.localRotation = new Quaternion();
+            pageImage.GetComponent<RectTransform>().anchoredPosition = new Vector2(_viewport.rect.width * (0.5f + i), 0f);
+            pageImage.transform.localRotation = new Quaternion();
 
 
             // The template may be inactive or disabled, so each clone is switched on explicitly.
-            pageRT.gameObject.SetActive(true);
-            pageRT.enabled = true;
+            pageImage.gameObject.SetActive(true);
+            pageImage.enabled = true;
 
-            _pagesRT[i] = pageRT.GetComponent<RectTransform>();
+            _pagesRT[i] = pageImage.GetComponent<RectTransform>();
 
             i++;
         }

@@ -40,11 +40,11 @@ public class Locale : MonoBehaviour
 {
     public void Start()
     {
-        var s = GetComponent<LocalUI>();
-        s.init();
+        var element = GetComponent<LocalUI>();
+        element.init();
 
-        LocalManager.UIElements.Add(s);
+        LocalManager.UIElements.Add(element);
         // Ru false means English.
-        s.switchLanguage(!LocalManager.Ru);
+        element.switchLanguage(!LocalManager.Ru);
     }
 }

@@ -107,7 +107,7 @@ public class RewardScreen : Screen
         {
             // The loop variable is copied so each OnComplete closure keeps its own index instead
             // of the final value of i.
-            var sfaeIndex = i;
+            var safeIndex = i;
             if (i < _rewards.Length)
             {
                 FinalRewardCats[i].gameObject.SetActive(true);
@@ -120,11 +120,11 @@ public class RewardScreen : Screen
                 FinalRewardCats[i].transform.DORotate(new Vector3(0f, 0f, 360f * 4), 0.5f, RotateMode.FastBeyond360).SetDelay(0.5f * i).OnComplete(() =>
                 {
                     // Slots 0-3 dissolve into essense; slot 4 yields a diamond instead.
-                    if(sfaeIndex < 4)
-                        _dissolveCat(FinalRewardCats[sfaeIndex]);
+                    if(safeIndex < 4)
+                        _dissolveCat(FinalRewardCats[safeIndex]);
                     else
                     {
-                        _spawnDiamond(FinalRewardCats[sfaeIndex]);
+                        _spawnDiamond(FinalRewardCats[safeIndex]);
                     }
                 });
 

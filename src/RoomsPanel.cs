@@ -128,15 +128,15 @@ public class RoomsPanel : MonoBehaviour {
 
             if (room.IsBreeding || room.IsWaiting)
             {
-                string tmp = room.TimerObject.GetTimeString();
+                string time = room.TimerObject.GetTimeString();
                 // An empty timer string is read as breeding finished.
-                if(tmp == string.Empty)
+                if(time == string.Empty)
                 {
                     _stateTexts[i].text = LocalManager.Ru ? "ЗАВЕРШЕНО" : "DONE";
                 }
                 else
                 {
-                    _stateTexts[i].text = tmp;
+                    _stateTexts[i].text = time;
                 }
             }
             else

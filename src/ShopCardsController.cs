@@ -80,8 +80,8 @@ public class ShopCardsController : MonoBehaviour
     {
         for (int i = 0; i < ItemNamesEn.Length; ++i)
         {
-            int b = PlayerPrefs.GetInt("Bought " + ItemNamesEn[i], -1);
-            if (b >= 0)
+            int bought = PlayerPrefs.GetInt("Bought " + ItemNamesEn[i], -1);
+            if (bought >= 0)
             {
                 Cards[i].Bought = true;
             }
@@ -93,8 +93,8 @@ public class ShopCardsController : MonoBehaviour
 		Slots.ShowHighlights();
 	}
 	
-	void _put(ShopCard Card)
+	void _put(ShopCard card)
 	{
-		Slots.SetCard(Card);
+		Slots.SetCard(card);
 	}
 }

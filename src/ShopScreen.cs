@@ -23,8 +23,8 @@ public class ShopScreen : Screen
         Room[] rooms = RoomController.Instance.Rooms;
         for (int i = 0; i < rooms.Length; ++i)
         {
-            int b = PlayerPrefs.GetInt("Basket in room " + i);
-            SlotsGrid.Slots[i].SetCard(b);
+            int basket = PlayerPrefs.GetInt("Basket in room " + i);
+            SlotsGrid.Slots[i].SetCard(basket);
             RoomsBasketsPanel.UpdateState();
         }
         SetPage(1);

@@ -35,13 +35,13 @@ public class SpeedUpController : MonoBehaviour
         _parentRoom = transform.parent.GetComponent<Room>();
     }
 
-    public void ShortenTime(int DecreaseBy)
+    public void ShortenTime(int decreaseBy)
     {
         _decreaseBy = 1;
         _decreasing = false;
         _decreaseCounter = 0;
 
-        _decreaseBy = DecreaseBy;
+        _decreaseBy = decreaseBy;
         transform.DOKill();
         transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 1).SetEase(Ease.InQuad).SetLoops(2, LoopType.Yoyo);
 

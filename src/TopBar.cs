@@ -32,11 +32,11 @@ public class Topbar : MonoBehaviour
             PlayerPrefs.SetInt("Diamonds", 8);
         }
 
-        int p = PlayerPrefs.GetInt("Money");
-        int d = PlayerPrefs.GetInt("Diamonds");
+        int money = PlayerPrefs.GetInt("Money");
+        int diamonds = PlayerPrefs.GetInt("Diamonds");
 
-        GameValues.Money = p;
-        GameValues.Diamonds = d;
+        GameValues.Money = money;
+        GameValues.Diamonds = diamonds;
 
         _transform = GetComponent<RectTransform>();
         _activePosition = _transform.anchoredPosition;
