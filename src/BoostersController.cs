@@ -154,8 +154,7 @@ public class BoostersController : MonoBehaviour
 
         GameValues.CurrentBooster = booster % 3;
 
-        long temp = Convert.ToInt64(endTime);
-        EndTime = DateTime.FromBinary(temp);
+        EndTime = DateTime.FromBinary(Convert.ToInt64(endTime));
         IsBoosting = true;
         RoomController.Instance.CurrentRoom.UpdateBoosterState();
         Deactivate();

@@ -61,7 +61,7 @@ public class CardController : Screen
 
         // numbers is a random permutation of the card indices and sets both seat order and face
         // choice.
-        ArrayShuffle.Shuffle<int>(numbers);
+        ArrayShuffle.Shuffle(numbers);
 
         //В этом коде сделал однообразное заполнение - пары с 2 кратным индексом подряд
         int k = 0;

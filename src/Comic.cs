@@ -188,7 +188,7 @@ public class Comic : MonoBehaviour, IEndDragHandler
         foreach (var page in pages)
         {
 
-            Image pageImage = Instantiate<Image>(_pageExample, _content, false);
+            Image pageImage = Instantiate(_pageExample, _content, false);
             pageImage.sprite = page;
             pageImage.GetComponent<RectTransform>().sizeDelta = new Vector2(_viewport.rect.width, _viewport.rect.height);
             pageImage.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0f);

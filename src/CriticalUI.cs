@@ -28,6 +28,6 @@ public class CriticalUI : MonoBehaviour
         float xMax = Mathf.Max(v[0].x, v[1].x, v[2].x, v[3].x);
         float xMin = Mathf.Min(v[0].x, v[1].x, v[2].x, v[3].x);
 
-        _animator.enabled = (xMin > 0 || xMax < _width) ? false : true;
+        _animator.enabled = !(xMin > 0 || xMax < _width);
     }
 }

@@ -67,7 +67,7 @@ public class DailyScreen : MonoBehaviour {
         PlayerPrefs.SetInt("Last Day", DateTime.Today.DayOfYear);
 
         // The first child, presumably the boxes, is hidden so only the shine and the text remain.
-        transform.gameObject.transform.GetChild(0).gameObject.SetActive(false);
+        transform.GetChild(0).gameObject.SetActive(false);
         Shine.SetActive(true);
 
         MoneyText.text = "+" + money.ToString() + (LocalManager.Ru ? " Монет!" : " Coins!");

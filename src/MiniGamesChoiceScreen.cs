@@ -53,8 +53,7 @@ public class MiniGamesChoiceScreen : Screen {
         }
         else
         {
-            long tmp = Convert.ToInt64(PlayerPrefs.GetString("_nextVAThreshold"));
-            _nextVAThreshold = DateTime.FromBinary(tmp);
+            _nextVAThreshold = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("_nextVAThreshold")));
         }
 
         gameObject.SetActive(true);

@@ -66,7 +66,7 @@ public class Room : MonoBehaviour
         // Mini-games may only be offered after TimeGame, so the choice screen never appears within
         // 2 seconds of setup or of the last game.
         TimeGame = DateTime.Now.AddSeconds(2);
-        IsBreeding = PlayerPrefs.GetInt(RoomName + " Breeding") == 1 ? true : false;
+        IsBreeding = PlayerPrefs.GetInt(RoomName + " Breeding") == 1;
         RoomPercent = PlayerPrefs.GetInt(RoomName + " Percent", 0);
         CurrentCats = new ShelfCat[2];
         if (IsBreeding)

@@ -53,12 +53,12 @@ public class RoomsPanel : MonoBehaviour {
         // and 1.6 below about 1.43. For example, 1.78 keeps 1.25 and 1.33 gives 1.6.
         float endX = 1.25f;
 
-        if(((float)UnityEngine.Screen.height/(float)UnityEngine.Screen.width) - 1.6f < 0.1)
+        if(((float)UnityEngine.Screen.height/UnityEngine.Screen.width) - 1.6f < 0.1)
         {
             endX = 1.4f;
         }
 
-        if (((float)UnityEngine.Screen.height / (float)UnityEngine.Screen.width) - 1.3333334f < 0.1)
+        if (((float)UnityEngine.Screen.height / UnityEngine.Screen.width) - 1.3333334f < 0.1)
         {
             endX = 1.6f;
         }

@@ -146,7 +146,7 @@ public class Topbar : MonoBehaviour
 
     public void UpdateBookState()
     {
-        BookProgress.fillAmount = (float) BookController.Instance.currentBook.CatsOpened / (float) CatController.Instance.currentBook.Cats.Count;
+        BookProgress.fillAmount = (float) BookController.Instance.currentBook.CatsOpened / CatController.Instance.currentBook.Cats.Count;
         BookProgress.sprite = CatController.Instance.currentBook.Progress;
 
         UpdateTutorial();
