@@ -1,6 +1,6 @@
 // Stand-in for the engine's UI, events and event-system types (UnityEngine.UI, UnityEngine.Events,
-// UnityEngine.EventSystems) and the UnityEngine.SocialPlatforms.Impl namespace. State only: nothing is
-// drawn, and the start raises the pointer and drag events itself.
+// UnityEngine.EventSystems). State only: nothing is drawn, and the start raises the pointer and drag
+// events itself.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -95,14 +95,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position;
         public Vector2 delta;
         public GameObject pointerEnter;
-    }
-}
-
-namespace UnityEngine.SocialPlatforms.Impl
-{
-    // DailyScreen only names this namespace.
-    internal static class Namespace
-    {
     }
 }
 
